@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class Pulse : MonoBehaviour
+{
+    public float speed = 0.5f;
+    public float amount = 0.5f;
+    public float minsize = 0.5f;
+    private float WaveCount = 1;
+
+    private void Start()
+    {
+
+    }
+
+    private void Update()
+    {
+        var a = Mathf.Sin(WaveCount) * speed + minsize;
+        transform.localScale = new Vector3(a, a);
+        WaveCount += speed;
+    }
+}

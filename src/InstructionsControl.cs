@@ -42,6 +42,6 @@ public class InstructionsControl : MonoBehaviour
         }
         InstructionsTextCurrent.text = InstructionsSet[index];
         icon.sprite = InstructionsIcon[index];
-        PlayerPrefs.SetInt("hasReadInstructions", 1);
+        PlayerPrefs.SetInt("hasInstructionsRead", 1);
     }
 }

@@ -852,6 +852,7 @@ public class GameController : MonoBehaviour
             {
                 pastBestVal.Add(new List<int>() { 2, potentialMoves[loopValue][0], potentialMoves[loopValue][1], veryBestVal });
                 boardCountersMinimax[potentialMoves[loopValue][0]][potentialMoves[loopValue][1]] = string.Empty;
+                moves += 1;
                 if (player == "Computer")
                 {
                     computerBlocksMinimax += 1;

@@ -5,8 +5,8 @@ using Xunit;
 // One test for each job of shared/JOBS.md.
 public class JobTests : SceneTest
 {
-    public const string WinningGame = "difficulty 0;play;click 0;click 3;click 0;click 3;click 10;click 0;click 3;click 11;click 7;click 5;click 8;click 12;mode;click 9;click 8";
-    public const string LosingGame = "difficulty 0;play;mode;click 16;click 9;mode;click 2;click 1;mode;click 7;click 8";
+    public const string WinningGame = "difficulty 0;play;click 4;mode;click 7;mode;click 8;click 11;mode;click 9;mode;click 8;mode;click 15;click 12;click 11";
+    public const string LosingGame = "difficulty 0;play;mode;click 16;click 0;click 2;click 5;click 8";
 
     [Fact]
     public void PlayStartsAFreshGameWithTheChosenDifficultyAndColours()
@@ -78,8 +78,8 @@ public class JobTests : SceneTest
 
         screen = Do("click 3");
         Assert.Equal(3, game.maxDepth); // Hard's 7, less 4 while the computer has made few moves
-        Assert.Equal("ComputerCounter", At(7));
-        Assert.Contains("computer [28]: Computer has 2 goes before placing a block and 4 blocks.", screen);
+        Assert.Equal("ComputerBlock", At(4));
+        Assert.Contains("computer [37]: Computer has 3 blocks.", screen);
     }
 
     [Fact]
@@ -112,11 +112,11 @@ public class JobTests : SceneTest
     [Fact]
     public void StatusLinesCountGoesAndBlocks()
     {
-        string screen = Do("difficulty 0;play;click 0;click 3;click 0");
+        string screen = Do("difficulty 0;play;click 0;click 3;click 7");
         Assert.Contains("you [28]: You have 1 go before placing a block and 4 blocks.", screen);
         Assert.Contains("computer [28]: Computer has 1 go before placing a block and 4 blocks.", screen);
 
-        screen = Do("click 3;click 10");
+        screen = Do("click 10;click 16");
         Assert.Contains("you [37]: You have 3 blocks.", screen);
         Assert.Contains("computer [37]: Computer has 3 blocks.", screen);
     }

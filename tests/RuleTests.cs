@@ -35,7 +35,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void MinimaxFindsTheBlockThatTrapsYourLastCounter()
+    public void MinimaxSeesALastCounterTrapped()
     {
         Do("play");
         var board = game.boardCounters;
@@ -43,6 +43,12 @@ public class RuleTests : SceneTest
         board[0][0] = "PlayerCounter";
         board[1][0] = "PlayerBlock"; // space 0 keeps one free neighbour, space 4
         Assert.Equal(27 - 1, game.Minimax(board, "Computer", 0, 0, 1, -1, -1));
+
+        // your 4 blocks hem in the computer's counter: whichever space it puts its last block on, it is trapped
+        Do("difficulty 0;play");
+        board = game.boardCounters;
+        board[3][1] = board[3][2] = board[4][0] = board[4][2] = "PlayerBlock";
+        Assert.Equal(-20 + 2, game.Minimax(board, "Computer", 0, 0, 1, -1, -1));
     }
 
     [Fact]

@@ -70,6 +70,7 @@ public class Scene
         scene.ModeButton.onClick = controller.SwitchMode;
         var pulse = mode.AddComponent<Pulse>();
         pulse.speed = 0.05f;
+        pulse.amount = 0.1f;
         pulse.minsize = 1;
         scene.Pulsing = mode.transform;
         controller.buttonTextIn = scene.Text("mode", mode);

@@ -14,7 +14,7 @@ public class Pulse : MonoBehaviour
 
     private void Update()
     {
-        var a = Mathf.Sin(WaveCount) * speed + minsize;
+        var a = Mathf.Sin(WaveCount) * amount + minsize;
         transform.localScale = new Vector3(a, a);
         WaveCount += speed;
     }

@@ -179,8 +179,9 @@ public class JobTests : SceneTest
             Engine.Frame();
             return scene.Pulsing.localScale.x;
         }).ToList();
-        Assert.Equal(1.05f, scales.Max(), 3);
-        Assert.Equal(0.95f, scales.Min(), 3);
+        // minsize 1, give or take amount 0.1
+        Assert.Equal(1.1f, scales.Max(), 3);
+        Assert.Equal(0.9f, scales.Min(), 3);
     }
 
     [Fact]

@@ -595,7 +595,7 @@ public class GameController : MonoBehaviour
         float startTime;
         startTime = Time.time;
 
-        if (computermoves > 0)
+        if (computermoves > 0 || boardCounters[3][1] != string.Empty)
         {
             Minimax(boardCounters, "Computer", 0, playerBlocks, computerBlocks, playerGoesBeforePlacing, computerGoesBeforePlacing);
 

@@ -585,7 +585,8 @@ public class GameController : MonoBehaviour
     {
         computerThinkingStuff.SetActive(true);
         computerMoving = true;
-        StartCoroutine(Blink(0.3f));
+        IEnumerator blink = Blink(0.3f);
+        StartCoroutine(blink);
         GetInteractable();
         RenderBoard();
 
@@ -639,7 +640,7 @@ public class GameController : MonoBehaviour
             GetInteractable();
         }
 
-        StopCoroutine(Blink(0.3f));
+        StopCoroutine(blink);
         computerThinkingStuff.SetActive(false);
     }
 

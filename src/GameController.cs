@@ -719,8 +719,8 @@ public class GameController : MonoBehaviour
         }
 
         int moves;
-        int gpbp = playerGoesBeforePlacingMinimax;
-        int gpca = computerGoesBeforePlacingMinimax;
+        int startPlayerGoesBeforePlacing = playerGoesBeforePlacingMinimax;
+        int startComputerGoesBeforePlacing = computerGoesBeforePlacingMinimax;
 
         if (player == "Computer")
         {
@@ -733,7 +733,7 @@ public class GameController : MonoBehaviour
         Vector2Int playerCounter = FindCounter(player + "Counter", boardCountersMinimax);
         Vector2Int oppasitionPlayerCounter = FindCounter(GetOppasitionPlayer(player) + "Counter", boardCountersMinimax);
 
-        List<List<int>> pastBestVal = new List<List<int>>();
+        List<List<int>> scoredMoves = new List<List<int>>();
         List<List<int>> potentialMoves = new List<List<int>>();
 
         if (!IsSurrounded(player + "Counter", boardCountersMinimax))
@@ -748,12 +748,11 @@ public class GameController : MonoBehaviour
                         {
                             if (boardCountersMinimax[x][y] == string.Empty && NextTo(x, y, playerCounter.x, playerCounter.y))
                             {
-                                List<int> ll = new List<int>();
-                                ll.Add(x);
-                                ll.Add(y);
-                                ll.Add(1);
-                                List<int> addVar = ll;
-                                potentialMoves.Add(addVar);
+                                List<int> potentialMove = new List<int>();
+                                potentialMove.Add(x);
+                                potentialMove.Add(y);
+                                potentialMove.Add(1);
+                                potentialMoves.Add(potentialMove);
                             }
 
                         }
@@ -771,23 +770,21 @@ public class GameController : MonoBehaviour
                 {
                     if (boardCountersMinimax[x][y] == string.Empty && NextTo(x, y, oppasitionPlayerCounter.x, oppasitionPlayerCounter.y))
                     {
-                        List<int> ll = new List<int>();
-                        ll.Add(x);
-                        ll.Add(y);
-                        ll.Add(2);
-                        List<int> addVar = ll;
-                        potentialMoves.Add(addVar);
+                        List<int> potentialMove = new List<int>();
+                        potentialMove.Add(x);
+                        potentialMove.Add(y);
+                        potentialMove.Add(2);
+                        potentialMoves.Add(potentialMove);
                     }
                     else
                     {
                         if (boardCountersMinimax[x][y] == string.Empty && hadAdded == false)
                         {
-                            List<int> ll = new List<int>();
-                            ll.Add(x);
-                            ll.Add(y);
-                            ll.Add(2);
-                            List<int> addVar = ll;
-                            potentialMoves.Add(addVar);
+                            List<int> potentialMove = new List<int>();
+                            potentialMove.Add(x);
+                            potentialMove.Add(y);
+                            potentialMove.Add(2);
+                            potentialMoves.Add(potentialMove);
                             hadAdded = true;
                         }
                     }
@@ -796,20 +793,18 @@ public class GameController : MonoBehaviour
             }
         }
 
-        int potentialMovesCount = potentialMoves.Count;
-
-        for (int loopValue = 0; loopValue < potentialMovesCount; loopValue++)
+        for (int moveIndex = 0; moveIndex < potentialMoves.Count; moveIndex++)
         {
-            playerGoesBeforePlacingMinimax = gpbp;
-            computerGoesBeforePlacingMinimax = gpca;
+            playerGoesBeforePlacingMinimax = startPlayerGoesBeforePlacing;
+            computerGoesBeforePlacingMinimax = startComputerGoesBeforePlacing;
 
             Vector2Int playerCounterOther = new Vector2Int();
 
-            if (potentialMoves[loopValue][2] == 1)
+            if (potentialMoves[moveIndex][2] == 1)
             {
                 playerCounterOther = FindCounter(player + "Counter", boardCountersMinimax);
                 boardCountersMinimax[playerCounterOther.x][playerCounterOther.y] = string.Empty;
-                boardCountersMinimax[potentialMoves[loopValue][0]][potentialMoves[loopValue][1]] = player + "Counter";
+                boardCountersMinimax[potentialMoves[moveIndex][0]][potentialMoves[moveIndex][1]] = player + "Counter";
                 if (player == "Computer")
                 {
                     computerGoesBeforePlacingMinimax -= 1;
@@ -821,7 +816,7 @@ public class GameController : MonoBehaviour
             }
             else
             {
-                boardCountersMinimax[potentialMoves[loopValue][0]][potentialMoves[loopValue][1]] = player + "Block";
+                boardCountersMinimax[potentialMoves[moveIndex][0]][potentialMoves[moveIndex][1]] = player + "Block";
                 moves -= 1;
                 if (player == "Computer")
                 {
@@ -842,17 +837,17 @@ public class GameController : MonoBehaviour
                 playerBlocksMinimax = moves;
             }
 
-            int veryBestVal = Minimax(boardCountersMinimax, GetOppasitionPlayer(player), depth + 1, playerBlocksMinimax, computerBlocksMinimax, playerGoesBeforePlacingMinimax, computerGoesBeforePlacingMinimax);
-            if (potentialMoves[loopValue][2] == 1)
+            int moveVal = Minimax(boardCountersMinimax, GetOppasitionPlayer(player), depth + 1, playerBlocksMinimax, computerBlocksMinimax, playerGoesBeforePlacingMinimax, computerGoesBeforePlacingMinimax);
+            if (potentialMoves[moveIndex][2] == 1)
             {
-                pastBestVal.Add(new List<int>() { 1, potentialMoves[loopValue][0], potentialMoves[loopValue][1], veryBestVal });
+                scoredMoves.Add(new List<int>() { 1, potentialMoves[moveIndex][0], potentialMoves[moveIndex][1], moveVal });
                 boardCountersMinimax[playerCounterOther.x][playerCounterOther.y] = player + "Counter";
-                boardCountersMinimax[potentialMoves[loopValue][0]][potentialMoves[loopValue][1]] = string.Empty;
+                boardCountersMinimax[potentialMoves[moveIndex][0]][potentialMoves[moveIndex][1]] = string.Empty;
             }
             else
             {
-                pastBestVal.Add(new List<int>() { 2, potentialMoves[loopValue][0], potentialMoves[loopValue][1], veryBestVal });
-                boardCountersMinimax[potentialMoves[loopValue][0]][potentialMoves[loopValue][1]] = string.Empty;
+                scoredMoves.Add(new List<int>() { 2, potentialMoves[moveIndex][0], potentialMoves[moveIndex][1], moveVal });
+                boardCountersMinimax[potentialMoves[moveIndex][0]][potentialMoves[moveIndex][1]] = string.Empty;
                 moves += 1;
                 if (player == "Computer")
                 {
@@ -865,34 +860,34 @@ public class GameController : MonoBehaviour
             }
         }
 
-        int x1;
+        int bestVal;
         List<int> best = new List<int>();
         if (player == "Computer")
         {
-            x1 = -20;
-            for (int x = 0; x < pastBestVal.Count; x++)
+            bestVal = -20;
+            for (int x = 0; x < scoredMoves.Count; x++)
             {
-                if (pastBestVal[x][3] > x1)
+                if (scoredMoves[x][3] > bestVal)
                 {
-                    x1 = pastBestVal[x][3];
-                    best = pastBestVal[x];
+                    bestVal = scoredMoves[x][3];
+                    best = scoredMoves[x];
                 }
             }
         }
         else
         {
-            x1 = 20;
-            for (int x = 0; x < pastBestVal.Count; x++)
+            bestVal = 20;
+            for (int x = 0; x < scoredMoves.Count; x++)
             {
-                if (pastBestVal[x][3] < x1)
+                if (scoredMoves[x][3] < bestVal)
                 {
-                    x1 = pastBestVal[x][3];
-                    best = pastBestVal[x];
+                    bestVal = scoredMoves[x][3];
+                    best = scoredMoves[x];
                 }
             }
         }
         globalMinimaxBestmove = best;
-        return x1;
+        return bestVal;
     }
 
     public void RenderBoard()

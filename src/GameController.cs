@@ -228,8 +228,7 @@ public class GameController : MonoBehaviour
         yield return null;
         Mist.gameObject.SetActive(true);
 
-        float startTime;
-        startTime = Time.time;
+        float startTime = Time.time;
 
         while (Time.time <= time + startTime)
         {
@@ -245,11 +244,11 @@ public class GameController : MonoBehaviour
     {
         move = !move;
         string inputValue = "You are in " + notFormattedOut + " mode";
-        string appendzValue = notFormattedOut;
+        string newModeName = notFormattedOut;
         buttonTextOut.text = "Change to " + notFormattedIn + " mode";
         notFormattedOut = notFormattedIn;
         buttonTextIn.text = inputValue;
-        notFormattedIn = appendzValue;
+        notFormattedIn = newModeName;
         GetInteractable();
     }
 
@@ -593,8 +592,7 @@ public class GameController : MonoBehaviour
         yield return null;
         yield return null;
 
-        float startTime;
-        startTime = Time.time;
+        float startTime = Time.time;
 
         if (computermoves > 0 || boardCounters[3][1] != string.Empty)
         {
@@ -602,8 +600,8 @@ public class GameController : MonoBehaviour
 
             if (globalMinimaxBestmove[0] == 1)
             {
-                Vector2Int everyComputerCount = FindCounter("ComputerCounter", boardCounters);
-                boardCounters[everyComputerCount.x][everyComputerCount.y] = string.Empty;
+                Vector2Int computerCounter = FindCounter("ComputerCounter", boardCounters);
+                boardCounters[computerCounter.x][computerCounter.y] = string.Empty;
                 boardCounters[globalMinimaxBestmove[1]][globalMinimaxBestmove[2]] = "ComputerCounter";
                 computerGoesBeforePlacing -= 1;
             }

@@ -14,8 +14,8 @@ public class Pulse : MonoBehaviour
 
     private void Update()
     {
-        var a = Mathf.Sin(WaveCount) * amount + minsize;
-        transform.localScale = new Vector3(a, a);
+        var size = Mathf.Sin(WaveCount) * amount + minsize;
+        transform.localScale = new Vector3(size, size);
         WaveCount += speed;
     }
 }

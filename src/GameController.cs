@@ -136,11 +136,11 @@ public class GameController : MonoBehaviour
         PlayerPrefs.SetInt("hasInstructionsRead", 1);
     }
 
-    private void MiniInstruction(GameObject _gameObject, int argument)
+    private void MiniInstruction(GameObject _gameObject, int index)
     {
         bool condition = false;
 
-        switch (argument)
+        switch (index)
         {
             case 0:
                 condition = computermoves >= 1;
@@ -159,15 +159,15 @@ public class GameController : MonoBehaviour
         if (condition)
         {
             _gameObject.SetActive(false);
-            done[argument] = true;
+            done[index] = true;
         }
         else
         {
-            if (argument == 2 && computermoves == 0)
+            if (index == 2 && computermoves == 0)
             {
                 return;
             }
-            if (argument == 3 && computermoves < 2)
+            if (index == 3 && computermoves < 2)
             {
                 return;
             }
@@ -314,24 +314,24 @@ public class GameController : MonoBehaviour
         SurroundedLoop.pitch = (6 - totalPlayerAccessable) / 7f + 0.8f;
     }
 
-    public int Getx(int both)
+    public int Getx(int space)
     {
-        if (both < 3)
+        if (space < 3)
         {
             return 0;
         }
 
-        if (both < 7)
+        if (space < 7)
         {
             return 1;
         }
 
-        if (both < 10)
+        if (space < 10)
         {
             return 2;
         }
 
-        if (both < 14)
+        if (space < 14)
         {
             return 3;
         }
@@ -420,10 +420,10 @@ public class GameController : MonoBehaviour
             boardCounters.Add(new List<string>());
         }
 
-        for (int TheValue = 0; TheValue < 17; TheValue++)
+        for (int space = 0; space < 17; space++)
         {
-            boardCounters[Getx(TheValue)].Add(string.Empty);
-            nestedPlaceReferences[Getx(TheValue)].Add(placeReferences[TheValue]);
+            boardCounters[Getx(space)].Add(string.Empty);
+            nestedPlaceReferences[Getx(space)].Add(placeReferences[space]);
         }
 
         boardCounters[0][1] = "PlayerCounter";
@@ -435,9 +435,9 @@ public class GameController : MonoBehaviour
 
     public void PrintBoard()
     {
-        foreach (List<string> lls in boardCounters)
+        foreach (List<string> column in boardCounters)
         {
-            print(string.Empty + lls[0] + "," + lls[1] + "," + lls[2] + (lls.Count > 3 ? "," + lls[3] : string.Empty));
+            print(column[0] + "," + column[1] + "," + column[2] + (column.Count > 3 ? "," + column[3] : string.Empty));
         }
     }
 
@@ -453,33 +453,33 @@ public class GameController : MonoBehaviour
 
     public void ResetBoardUI()
     {
-        int loopi = 0;
+        int index = 0;
         foreach (GameObject placeReference in placeReferences)
         {
             placeReference.GetComponent<Button>().interactable = true;
-            placeReference.GetComponent<Image>().color = PlaceStartColor[loopi];
-            loopi += 1;
+            placeReference.GetComponent<Image>().color = PlaceStartColor[index];
+            index += 1;
         }
 
         Win.SetActive(false);
         Lose.SetActive(false);
     }
 
-    private string Plural(string TheString, int num)
+    private string Plural(string word, int count)
     {
-        if (num == 1)
+        if (count == 1)
         {
-            return TheString;
+            return word;
         }
         else
         {
-            if (TheString == "go")
+            if (word == "go")
             {
                 return "goes";
             }
             else
             {
-                return TheString + "s";
+                return word + "s";
             }
         }
     }
@@ -515,11 +515,11 @@ public class GameController : MonoBehaviour
         {
             ResetBoardUI();
 
-            int theValue = placeReferences.IndexOf(_object);
+            int space = placeReferences.IndexOf(_object);
             _object.GetComponent<Button>().interactable = false;
             _object.GetComponent<Image>().color = Color.grey;
-            int x = Getx(theValue);
-            int y = theValue - GetValueOfX(x);
+            int x = Getx(space);
+            int y = space - GetValueOfX(x);
 
             if (!move)
             {
